@@ -22,7 +22,7 @@ public class NetworkManager2Script : MonoBehaviour {
 
     public void YouWinCall(string othersId)
     {
-        string url = "http://203.0.113.10:8080/aa/YouWinCall.do";
+        string url = TopPanelButtonManagerScript.serverip + "YouWinCall.do";
         WWWForm form = new WWWForm();
         if (LoginInfo.isFacebookLogin)
         {
@@ -42,7 +42,7 @@ public class NetworkManager2Script : MonoBehaviour {
     {
         yield return new WaitForSeconds(detonationDelay);
         print("removeMysocket");
-        string url = "http://203.0.113.10:8080/aa/removeMysocket.do";
+        string url = TopPanelButtonManagerScript.serverip + "removeMysocket.do";
         WWWForm form = new WWWForm();
         form.AddField("id", LoginInfo.nickname);
         form.AddField("gcId", LoginInfo.gcId);
@@ -55,7 +55,7 @@ public class NetworkManager2Script : MonoBehaviour {
      public void creatRoom(string nickname, string id, string game)
 	{
 		print ("createTwelveRoom.do");
-		string url = "http://203.0.113.10:8080/aa/createTwelveRoom.do";
+		string url = TopPanelButtonManagerScript.serverip + "createTwelveRoom.do";
 		WWWForm form = new WWWForm();
 		form.AddField("nickname", nickname);
         form.AddField("id",id);
@@ -68,7 +68,7 @@ public class NetworkManager2Script : MonoBehaviour {
     public void getGameCenterUserInfoById()
      {
         print("getGameCenterUserInfoById");
-        string url = "http://203.0.113.10:8080/aa/getGameCenterUserInfoByID.do";
+        string url = TopPanelButtonManagerScript.serverip + "getGameCenterUserInfoByID.do";
         WWWForm form = new WWWForm();
         form.AddField("id", LoginInfo.gcId);
         WWW www = new WWW(url, form);

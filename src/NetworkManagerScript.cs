@@ -66,7 +66,7 @@ public class NetworkManagerScript : MonoBehaviour {
     public void creatRoom(string nickname, string id,string game)
 	{
 		print ("createTwelveRoom.do");
-		string url = "http://203.0.113.10:8080/aa/createTwelveRoom.do";
+		string url = TopPanelButtonManagerScript.serverip + "createTwelveRoom.do";
 		WWWForm form = new WWWForm();
 		form.AddField("nickname", nickname);
 		form.AddField("id",id);
@@ -80,7 +80,7 @@ public class NetworkManagerScript : MonoBehaviour {
 	public void getTwelveRoomList()
 	{
 		print ("getTwelveRoomList.do");
-		string url = "http://203.0.113.10:8080/aa/getTwelveRoomList.do";
+		string url = TopPanelButtonManagerScript.serverip + "getTwelveRoomList.do";
 		WWWForm form = new WWWForm();
 		
 		form.AddField("id", "1");
@@ -194,7 +194,7 @@ public class NetworkManagerScript : MonoBehaviour {
 	{
         PlayButtonClick();
         print ("joinTwelveRoom.do");
-		string url = "http://203.0.113.10:8080/aa/joinTwelveRoom.do";
+		string url = TopPanelButtonManagerScript.serverip + "joinTwelveRoom.do";
 		WWWForm form = new WWWForm();
 		form.AddField("id", LoginInfo.gcId);   
 		form.AddField("nickname", LoginInfo.nickname);

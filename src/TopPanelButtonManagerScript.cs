@@ -14,8 +14,8 @@ public class TopPanelButtonManagerScript : MonoBehaviour
 {
     public const string VERSION = "4";
 
-	public const string serverip = "http://203.0.113.10:8080/aa/";
-    public const string serverip1 = "203.0.113.10";
+	public static readonly string serverip = "http://" + (Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10") + ":8080/aa/";
+    public static readonly string serverip1 = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10";
 
     const int CHECK_AVAILABLE = 0;
     const int SIGN_UP = 1;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SocialLoginScript : MonoBehaviour {
+    public static void Save() { }
+    public void updateUserInfo() { }
+}
