@@ -180,6 +180,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal object waitFor;
         internal float resumeAt;
+        internal int frame = Host.frameCount;
     }
 
     public class MonoBehaviour : Behaviour
@@ -219,6 +220,7 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
         internal static int? pendingScene;
+        internal static int frameCount;
 
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
@@ -255,14 +257,19 @@ namespace UnityEngine
             if (c.waitFor is WWW www && !www.isDone) return true;
             if (c.waitFor is WaitForSeconds && Time.time < c.resumeAt - 0.0001f) return true;
             if (!c.routine.MoveNext()) return false;
+            c.frame = frameCount;
             c.waitFor = c.routine.Current;
             if (c.waitFor is WaitForSeconds wait) c.resumeAt = Time.time + wait.seconds;
             return true;
         }
 
-        /// <summary>Runs one frame: Awake, Start, FixedUpdate, Update, coroutines, OnPostRender, then destroys and scene loads.</summary>
-        public static void Frame()
+        /// <summary>
+        /// Runs one frame: Awake, Start, FixedUpdate, Update, coroutines (those that yielded in an
+        /// earlier frame), OnPostRender, then destroys and a scene load. True when a scene was loaded.
+        /// </summary>
+        public static bool Frame()
         {
+            frameCount++;
             Time.time += FrameTime;
             List<MonoBehaviour> all = ActiveObjects().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
             Awake(all);
@@ -273,15 +280,15 @@ namespace UnityEngine
                     if (mb.started && mb.enabled && Live(mb)) Call(mb, method);
             foreach (MonoBehaviour mb in all)
                 foreach (Coroutine c in mb.coroutines.ToList())
-                    if (Live(mb) && !Advance(c)) mb.coroutines.Remove(c);
+                    if (Live(mb) && c.frame < frameCount && !Advance(c)) mb.coroutines.Remove(c);
             Camera camera = Camera.main;
             if (camera != null)
                 foreach (MonoBehaviour mb in camera.gameObject.components.OfType<MonoBehaviour>())
                     if (mb.enabled && Live(mb)) Call(mb, "OnPostRender");
-            EndOfFrame();
+            return EndOfFrame();
         }
 
-        static void EndOfFrame()
+        static bool EndOfFrame()
         {
             foreach (Object o in destroyQueue.ToList())
             {
@@ -290,15 +297,14 @@ namespace UnityEngine
                 else if (o is Component c) c.gameObject.components.Remove(c);
             }
             destroyQueue.Clear();
-            if (pendingScene is int scene)
-            {
-                pendingScene = null;
-                foreach (GameObject go in roots) go.destroyed = true;
-                roots.Clear();
-                Scene = scene;
-                builders[scene]();
-                Awake(ActiveObjects().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList());
-            }
+            if (!(pendingScene is int scene)) return false;
+            pendingScene = null;
+            foreach (GameObject go in roots) go.destroyed = true;
+            roots.Clear();
+            Scene = scene;
+            builders[scene]();
+            Awake(ActiveObjects().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList());
+            return true;
         }
 
         /// <summary>Delivers a pointer click to the object's IPointerClickHandler, else its parent's.</summary>
