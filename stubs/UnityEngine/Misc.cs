@@ -203,8 +203,7 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; }
         public static void Save() { System.IO.File.WriteAllLines(File, Values.Select(p => p.Key + "\t" + p.Value.Replace("\n", "\\n"))); }
-        /// <summary>Host side: forget what was read, so the file is read again (a new start).</summary>
-        public static void Reload() { values = null; }
+        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     /// <summary>The sign-in service: authenticates at once as GAME_USER_ID (default: the OS user name).</summary>
