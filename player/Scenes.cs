@@ -12,7 +12,7 @@ public static class Scenes
     {
         Host.Register(0, Menu);
         Host.Register(1, Board);
-        Host.Register(2, () => { });
+        Host.Register(2, Lobby);
         Host.Register(3, () => { });
         Host.Register(4, () => { });
     }
@@ -117,6 +117,36 @@ public static class Scenes
         social.loginPanel = top.loginPanel;
         social.topPanel = top;
         social.gameInfo = info;
+    }
+
+    /// <summary>Scene 2: the lobby of online Twelve Janggi.</summary>
+    static void Lobby()
+    {
+        Camera();
+        GameObject canvas = Make("Canvas");
+        NetworkManagerScript lobby = Make("networkManager", canvas.transform).AddComponent<NetworkManagerScript>();
+        lobby.AS_popup = Sound(lobby.gameObject);
+        lobby.AS_buttonClick = Sound(lobby.gameObject);
+        NetworkMenuLanguageScrit language = canvas.AddComponent<NetworkMenuLanguageScrit>();
+        language.janggi = Label("janggi", canvas.transform, "Twelve Janggi");
+        lobby.content = Make("content", canvas.transform);
+        lobby.RoomCnt = Label("RoomCnt", canvas.transform);
+        GameObject prefabs = Make("prefabs", null, null, false);
+        lobby.itemPrefabEnable = Make("roomItemEnable", prefabs.transform);
+        lobby.itemPrefabDisable = Make("roomItemDisable", prefabs.transform);
+        foreach (GameObject item in new[] { lobby.itemPrefabEnable, lobby.itemPrefabDisable })
+        {
+            Label("roomText", item.transform);
+            item.AddComponent<RoomItemJoin>();
+        }
+        lobby.socketManager = Make("socketManager", canvas.transform);
+        lobby.socketManager.AddComponent<SocketManagerScript>().networkManager = lobby;
+        lobby.blurPanel = Make("blurPanel", canvas.transform, null, false);
+        lobby.popUp = Make("createRoomPopup", canvas.transform, null, false);
+        lobby.roomNameInput = Make("roomNameInput", lobby.popUp.transform).AddComponent<InputField>();
+        lobby.networkAlertPopup = Make("networkAlertPopup", canvas.transform, null, false);
+        lobby.networkText = Label("networkText", lobby.networkAlertPopup.transform);
+        language.network = Label("network", lobby.networkAlertPopup.transform);
     }
 
     /// <summary>Scene 1: the Twelve Janggi board, laid out as AI12JangGiScript.Start sets it.</summary>

@@ -49,6 +49,7 @@ public class NetworkManagerScript : MonoBehaviour {
     void Start () {
 		getTwelveRoomList();
         StartCoroutine("CountTime", 5);
+        RunTwelveThread();
 
     }
 
@@ -243,6 +244,8 @@ public class NetworkManagerScript : MonoBehaviour {
 
     public void RunTwelveThread()
     {
+        SocketManagerScript.client1 = new JangGiClient(TopPanelButtonManagerScript.serverip1, SocketManagerScript.PORT);
+        SocketManagerScript.jangGiClientThread = SocketManagerScript.client1;
     }
 
 }
