@@ -58,8 +58,7 @@ public class JangGiClient {
                 }
             }
         }
-        catch (IOException) { } // stopClient closed the connection
-        catch (ObjectDisposedException) { }
+        catch (Exception) { } // the connection closed
     }
 
     private void Handle(string message)

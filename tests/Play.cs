@@ -23,6 +23,17 @@ static class Play
         return Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Any(t => t.name == name);
     }
 
+    /// <summary>Runs frames, a real 20 ms apart, until the condition holds (at most 5 s).</summary>
+    public static void Until(System.Func<bool> condition)
+    {
+        for (int i = 0; i < 250 && !condition(); i++)
+        {
+            Host.Frame();
+            System.Threading.Thread.Sleep(20);
+        }
+        Xunit.Assert.True(condition());
+    }
+
     public static string Text(string name) { return Find(name).GetComponent<Text>().text; }
 
     public static T Get<T>() { return Host.Roots.SelectMany(r => r.GetComponentsInChildren<T>()).First(); }
@@ -34,6 +45,7 @@ static class Play
         PlayerPrefs.DeleteAll();
         foreach (System.Reflection.FieldInfo f in typeof(LoginInfo).GetFields()) f.SetValue(null, null);
         LoginInfo.isGoogleLogin = false;
+        SocketManagerScript._executionQueue.Clear();
         Host.QuitRequested = false;
         Run("scene 0");
     }

@@ -37,7 +37,7 @@ namespace GameServer
                         new Thread(() => Connection(client)) { IsBackground = true }.Start();
                     }
                 }
-                catch (SocketException) { }
+                catch (System.Exception) { } // stopped
             }) { IsBackground = true }.Start();
         }
 
@@ -50,16 +50,16 @@ namespace GameServer
         /// <summary>Reads a connection's lines; BYE or a closed connection drops that player's rooms.</summary>
         void Connection(TcpClient client)
         {
-            Player me = new Player { client = client, writer = new StreamWriter(client.GetStream()) { AutoFlush = true } };
-            lock (accounts) players.Add(me);
+            Player me = new Player { client = client };
             try
             {
+                me.writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
+                lock (accounts) players.Add(me);
                 StreamReader reader = new StreamReader(client.GetStream());
                 string line;
                 while ((line = reader.ReadLine()) != null && line != "BYE") Relay(me, line.Split('|'));
             }
-            catch (IOException) { }
-            catch (System.ObjectDisposedException) { }
+            catch (System.Exception) { } // the connection closed
             lock (accounts)
             {
                 players.Remove(me);

@@ -64,19 +64,22 @@ namespace GameServer
         {
             while (true)
             {
-                HttpListenerContext context;
-                try { context = listener.GetContext(); }
-                catch (Exception) { return; }
-                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                string endpoint = Path.GetFileNameWithoutExtension(context.Request.Url.AbsolutePath);
-                object reply;
-                lock (accounts) reply = Answer(endpoint, HttpUtility.ParseQueryString(body));
-                byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(reply));
-                context.Response.StatusCode = reply == null ? 404 : 200;
-                context.Response.ContentType = "application/json; charset=utf-8";
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                try { Reply(listener.GetContext()); }
+                catch (Exception) { if (!listener.IsListening) return; }
             }
+        }
+
+        void Reply(HttpListenerContext context)
+        {
+            string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+            string endpoint = Path.GetFileNameWithoutExtension(context.Request.Url.AbsolutePath);
+            object reply;
+            lock (accounts) reply = Answer(endpoint, HttpUtility.ParseQueryString(body));
+            byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(reply));
+            context.Response.StatusCode = reply == null ? 404 : 200;
+            context.Response.ContentType = "application/json; charset=utf-8";
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
         }
 
         static Dictionary<string, object> Result(bool ok) { return new Dictionary<string, object> { ["result"] = ok ? "s" : "f" }; }
