@@ -13,7 +13,7 @@ public static class Scenes
         Host.Register(0, Menu);
         Host.Register(1, Board);
         Host.Register(2, Lobby);
-        Host.Register(3, () => { });
+        Host.Register(3, SamePicture);
         Host.Register(4, () => { });
     }
 
@@ -226,6 +226,56 @@ public static class Scenes
         bm.restartPanel = Make("restartPanel", gameOver.transform, null, false);
 
         Camera(camera => camera.AddComponent<BlurManagerScript>().panel = bm.blurPanel);
+    }
+
+    /// <summary>The two turn images, each with its Text, as the card games show them.</summary>
+    static void Turns(Transform canvas, out GameObject myTurn, out GameObject otherTurn)
+    {
+        myTurn = Make("myTurn", canvas);
+        myTurn.AddComponent<Image>();
+        Label("myTurnText", myTurn.transform, "RED");
+        otherTurn = Make("otherTurn", canvas);
+        otherTurn.AddComponent<Image>();
+        Label("otherTurnText", otherTurn.transform, "GREEN");
+    }
+
+    /// <summary>16 cards col11..col44 (digit 3 the column, digit 4 the row), each with a child tagged ITEM_BG holding back, then face.</summary>
+    static GameObject Cards<T>(Transform canvas, Func<int, string> itemName, bool withSub) where T : Component, new()
+    {
+        GameObject board = Make("board", canvas);
+        for (int c = 1; c <= 4; c++)
+            for (int r = 1; r <= 4; r++)
+            {
+                GameObject card = Make("col" + c + r, board.transform);
+                card.transform.position = new Vector3(c * 100, 700 - r * 100);
+                card.AddComponent<T>();
+                GameObject item = Make(itemName((c - 1) * 4 + r - 1), card.transform, "ITEM_BG");
+                Picture("back", item.transform);
+                Picture("face", item.transform);
+                if (withSub) Label("sub", card.transform);
+            }
+        return board;
+    }
+
+    /// <summary>Scene 3: find the same picture; 8 pictures, each on two cards.</summary>
+    static void SamePicture()
+    {
+        GameObject canvas = Make("Canvas");
+        SamePictureGameManager game = Make("gameManager", canvas.transform).AddComponent<SamePictureGameManager>();
+        game.unit = Sound(game.gameObject);
+        game.correct = Sound(game.gameObject);
+        game.incorrect = Sound(game.gameObject);
+        game.win = Sound(game.gameObject);
+        Turns(canvas.transform, out game.myTurn, out game.otherTurn);
+        game.myTargetText = Label("myTarget", canvas.transform);
+        game.otherTargetText = Label("otherTarget", canvas.transform);
+        string[] pictures = { "apple", "bear", "cat", "duck", "egg", "fish", "grape", "horse" };
+        game.board = Cards<PannelTouchScript>(canvas.transform, i => pictures[i % 8], false);
+        game.particle = Make("particle", canvas.transform).AddComponent<ParticleSystem>();
+        game.blurPanel = Make("blurPanel", canvas.transform, null, false);
+        game.gameOverPanel = Make("gameOverPanel", canvas.transform, null, false);
+        game.whoWin = Label("whoWin", game.gameOverPanel.transform);
+        Camera();
     }
 
     /// <summary>A piece: Image, MouseUpManager, Shadow and its UNIT_SUB image(s); Ja1 has huImage then jaImage.</summary>
