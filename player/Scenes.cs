@@ -14,7 +14,7 @@ public static class Scenes
         Host.Register(1, Board);
         Host.Register(2, Lobby);
         Host.Register(3, SamePicture);
-        Host.Register(4, () => { });
+        Host.Register(4, SameNumber);
     }
 
     static GameObject Make(string name, Transform parent = null, string tag = null, bool active = true)
@@ -271,6 +271,28 @@ public static class Scenes
         game.otherTargetText = Label("otherTarget", canvas.transform);
         string[] pictures = { "apple", "bear", "cat", "duck", "egg", "fish", "grape", "horse" };
         game.board = Cards<PannelTouchScript>(canvas.transform, i => pictures[i % 8], false);
+        game.particle = Make("particle", canvas.transform).AddComponent<ParticleSystem>();
+        game.blurPanel = Make("blurPanel", canvas.transform, null, false);
+        game.gameOverPanel = Make("gameOverPanel", canvas.transform, null, false);
+        game.whoWin = Label("whoWin", game.gameOverPanel.transform);
+        Camera();
+    }
+
+    /// <summary>Scene 4: find the same number; the turn images are the players' buttons (SetMyTurn / SetOtherTurn).</summary>
+    static void SameNumber()
+    {
+        GameObject canvas = Make("Canvas");
+        SameNumberGameManager game = Make("gameManager", canvas.transform).AddComponent<SameNumberGameManager>();
+        game.unit = Sound(game.gameObject);
+        game.correct = Sound(game.gameObject);
+        game.incorrect = Sound(game.gameObject);
+        game.showAllNumber = Sound(game.gameObject);
+        game.win = Sound(game.gameObject);
+        Turns(canvas.transform, out game.myTurn, out game.otherTurn);
+        game.targetText = Label("target", canvas.transform);
+        game.myPointText = Label("myPoint", canvas.transform);
+        game.otherPointText = Label("otherPoint", canvas.transform);
+        game.board = Cards<SameNumberPannelTouchScript>(canvas.transform, i => "item", true);
         game.particle = Make("particle", canvas.transform).AddComponent<ParticleSystem>();
         game.blurPanel = Make("blurPanel", canvas.transform, null, false);
         game.gameOverPanel = Make("gameOverPanel", canvas.transform, null, false);

@@ -168,7 +168,6 @@ public class SameNumberPannelTouchScript : MonoBehaviour, IPointerClickHandler {
 							if (SameNumberGameManager.getInstance ().GetIsMyTurn () == 1) {
 								if (SameNumberGameManager.getInstance ().GetIsCorrect ()) {
 									SameNumberGameManager.getInstance ().PlayCorrect ();
-									SameNumberGameManager.getInstance ().GetNextTargetString ();
 									// The "√x+√y" operator is worth 2 points and any other is
 									// worth 1. For example, 9 points plus a √x+√y hit gives 11,
 									// which ends the game at the limit of 10.
@@ -177,7 +176,7 @@ public class SameNumberPannelTouchScript : MonoBehaviour, IPointerClickHandler {
 									} else {
 										SameNumberGameManager.getInstance ().SetMyPoint (SameNumberGameManager.getInstance ().GetMyPoint () + 1);
 									}
-
+									SameNumberGameManager.getInstance ().GetNextTargetString ();
 
 									if (SameNumberGameManager.getInstance ().GetMyPoint () >= 10) {
 										SameNumberGameManager.getInstance ().SetGameOverBool (true, "RED");
@@ -195,14 +194,13 @@ public class SameNumberPannelTouchScript : MonoBehaviour, IPointerClickHandler {
 							} else if (SameNumberGameManager.getInstance ().GetIsMyTurn () == 2) {
 								if (SameNumberGameManager.getInstance ().GetIsCorrect ()) {
 									SameNumberGameManager.getInstance ().PlayCorrect ();
-									SameNumberGameManager.getInstance ().GetNextTargetString ();
 
 									if (SameNumberGameManager.getInstance ().getOperator () == "√x+√y") {
 										SameNumberGameManager.getInstance ().SetOtherPoint (SameNumberGameManager.getInstance ().GetOtherPoint () + 2);
 									} else {
 										SameNumberGameManager.getInstance ().SetOtherPoint (SameNumberGameManager.getInstance ().GetOtherPoint () + 1);
 									}
-
+									SameNumberGameManager.getInstance ().GetNextTargetString ();
 
 									if (SameNumberGameManager.getInstance ().GetOtherPoint () >= 10) {
 										SameNumberGameManager.getInstance ().SetGameOverBool (true, "GREEN");

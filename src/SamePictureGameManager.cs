@@ -178,15 +178,9 @@ public class SamePictureGameManager : MonoBehaviour {
     /// <summary>col and row are zero-based: card "col" + (col + 1) + (row + 1).</summary>
     public void playParticle(int col, int row)
     {
-        string name = "col" + (col + 1) + (row + 1);
-        foreach (Transform card in board.transform)
-        {
-            if (card.name == name)
-            {
-                particle.transform.parent = card;
-                particle.transform.position = card.position;
-                particle.Play();
-            }
-        }
+        Transform card = board.transform.Find("col" + (col + 1) + (row + 1));
+        particle.transform.parent = card;
+        particle.transform.position = card.position;
+        particle.Play();
     }
 }
