@@ -71,6 +71,18 @@ public class BoardTests
     }
 
     [Fact]
+    public void KingOnTheFarRowWinsOnceItSurvivesTheReply()
+    {
+        TwoPlayers();
+        Play.Run("click YouKing", "click col31", "wait 1", "click OtherKing", "click col23", "wait 1");
+        Play.Run("click YouKing", "click col21", "wait 1", "click OtherKing", "click col33", "wait 1");
+        Play.Run("click YouKing", "click col11", "wait 1");
+        Assert.Equal("", Play.Text("whoWin"));
+        Play.Run("click OtherJa1", "click col32", "wait 3");
+        Assert.Equal("RED WIN", Play.Text("whoWin"));
+    }
+
+    [Fact]
     public void RunningOutOfTimeLoses()
     {
         TwoPlayers();

@@ -153,7 +153,6 @@ namespace UnityEngine
         /// <summary>The direct child of that name, or null.</summary>
         public Transform Find(string name) { return children.FirstOrDefault(c => c.name == name); }
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
         {

@@ -136,8 +136,7 @@ namespace UnityEngine
 
     public class Sprite
     {
-        public Texture2D texture { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
     }
 
     public enum RPCMode { Server, Others, All }
@@ -211,8 +210,7 @@ namespace UnityEngine
     {
         public string id { get { return Environment.GetEnvironmentVariable("GAME_USER_ID") ?? Environment.UserName; } }
         public string userName { get { return id; } }
-        public bool authenticated { get; private set; }
-        public void Authenticate(Action<bool> callback) { authenticated = true; callback(true); }
+        public void Authenticate(Action<bool> callback) { callback(true); }
     }
 
     public static class Social
