@@ -228,8 +228,9 @@ public static class Scenes
         Camera(camera => camera.AddComponent<BlurManagerScript>().panel = bm.blurPanel);
     }
 
-    /// <summary>The two turn images, each with its Text, as the card games show them.</summary>
-    static void Turns(Transform canvas, out GameObject myTurn, out GameObject otherTurn)
+    /// <summary>What both card games show: the two turn images with their Texts, the particle and the game-over panels.</summary>
+    static void CardTable(Transform canvas, out GameObject myTurn, out GameObject otherTurn, out ParticleSystem particle,
+        out GameObject blurPanel, out GameObject gameOverPanel, out Text whoWin)
     {
         myTurn = Make("myTurn", canvas);
         myTurn.AddComponent<Image>();
@@ -237,6 +238,11 @@ public static class Scenes
         otherTurn = Make("otherTurn", canvas);
         otherTurn.AddComponent<Image>();
         Label("otherTurnText", otherTurn.transform, "GREEN");
+        particle = Make("particle", canvas).AddComponent<ParticleSystem>();
+        blurPanel = Make("blurPanel", canvas, null, false);
+        gameOverPanel = Make("gameOverPanel", canvas, null, false);
+        whoWin = Label("whoWin", gameOverPanel.transform);
+        Camera();
     }
 
     /// <summary>16 cards col11..col44 (digit 3 the column, digit 4 the row), each with a child tagged ITEM_BG holding back, then face.</summary>
@@ -266,16 +272,11 @@ public static class Scenes
         game.correct = Sound(game.gameObject);
         game.incorrect = Sound(game.gameObject);
         game.win = Sound(game.gameObject);
-        Turns(canvas.transform, out game.myTurn, out game.otherTurn);
+        CardTable(canvas.transform, out game.myTurn, out game.otherTurn, out game.particle, out game.blurPanel, out game.gameOverPanel, out game.whoWin);
         game.myTargetText = Label("myTarget", canvas.transform);
         game.otherTargetText = Label("otherTarget", canvas.transform);
         string[] pictures = { "apple", "bear", "cat", "duck", "egg", "fish", "grape", "horse" };
         game.board = Cards<PannelTouchScript>(canvas.transform, i => pictures[i % 8], false);
-        game.particle = Make("particle", canvas.transform).AddComponent<ParticleSystem>();
-        game.blurPanel = Make("blurPanel", canvas.transform, null, false);
-        game.gameOverPanel = Make("gameOverPanel", canvas.transform, null, false);
-        game.whoWin = Label("whoWin", game.gameOverPanel.transform);
-        Camera();
     }
 
     /// <summary>Scene 4: find the same number; the turn images are the players' buttons (SetMyTurn / SetOtherTurn).</summary>
@@ -288,16 +289,11 @@ public static class Scenes
         game.incorrect = Sound(game.gameObject);
         game.showAllNumber = Sound(game.gameObject);
         game.win = Sound(game.gameObject);
-        Turns(canvas.transform, out game.myTurn, out game.otherTurn);
+        CardTable(canvas.transform, out game.myTurn, out game.otherTurn, out game.particle, out game.blurPanel, out game.gameOverPanel, out game.whoWin);
         game.targetText = Label("target", canvas.transform);
         game.myPointText = Label("myPoint", canvas.transform);
         game.otherPointText = Label("otherPoint", canvas.transform);
         game.board = Cards<SameNumberPannelTouchScript>(canvas.transform, i => "item", true);
-        game.particle = Make("particle", canvas.transform).AddComponent<ParticleSystem>();
-        game.blurPanel = Make("blurPanel", canvas.transform, null, false);
-        game.gameOverPanel = Make("gameOverPanel", canvas.transform, null, false);
-        game.whoWin = Label("whoWin", game.gameOverPanel.transform);
-        Camera();
     }
 
     /// <summary>A piece: Image, MouseUpManager, Shadow and its UNIT_SUB image(s); Ja1 has huImage then jaImage.</summary>
