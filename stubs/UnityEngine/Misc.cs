@@ -209,7 +209,6 @@ namespace UnityEngine
     public class LocalUser
     {
         public string id { get { return Environment.GetEnvironmentVariable("GAME_USER_ID") ?? Environment.UserName; } }
-        public string userName { get { return id; } }
         public void Authenticate(Action<bool> callback) { callback(true); }
     }
 
