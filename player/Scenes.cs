@@ -155,6 +155,7 @@ public static class Scenes
         GameObject canvas = Make("Canvas");
         ButtonManager bm = Make("buttonManager", canvas.transform).AddComponent<ButtonManager>();
         GameObject manager = bm.gameObject;
+        manager.AddComponent<NetworkView>();
         bm.unit = Sound(manager);
         bm.buttonClick = Sound(manager);
         bm.popup = Sound(manager);

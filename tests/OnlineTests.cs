@@ -157,6 +157,8 @@ public class OnlineTests
         Play.FreshMenu();
         Play.Run("call TopPanelButtonManagerScript.MoveVS12JangGi", "call NetworkManager2Script.creatRoom zed 77 1");
         Assert.Contains("zed", Rooms());
+        Play.Run("call ButtonManager.join bob 7", "call ButtonManager.join carol 8");
+        Assert.Equal("bob", Play.Text("otherTurnText"));
         LoginInfo.gcId = "77";
         Play.Run("call NetworkManager2Script.removeMysocket 0", "wait 0.1");
         Assert.DoesNotContain("zed", Rooms());
