@@ -19,7 +19,7 @@ public class SocialLoginScript : MonoBehaviour {
                 field.SetValue(null, Convert.ChangeType(value, field.FieldType));
         }
 
-        if (string.IsNullOrEmpty(LoginInfo.gcId))
+        if (string.IsNullOrEmpty(LoginInfo.nickname))
         {
             loginPanel.SetActive(true);
         }

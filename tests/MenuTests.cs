@@ -108,6 +108,8 @@ public class MenuTests
         Assert.True(Play.Shown("unRegisterPanel"));
         Play.Run(Call("CloseUnregisterCancelPopup"));
         Assert.False(Play.Shown("unRegisterPanel"));
+        Play.Run("scene 0");
+        Assert.True(Play.Shown("loginPanel"));
 
         // Signing up again while under secession offers the cancel.
         Play.Run("call SocialLoginScript.GoogleLogin", Call("ShowSignup2Panel"), "type nickNameInputField alice3",
