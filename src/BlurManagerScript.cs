@@ -6,6 +6,7 @@ public class BlurManagerScript : MonoBehaviour {
     public GameObject panel;
 
     Texture2D texture2D;
+    Sprite blurredSprite;
 
     private Texture2D CreateTexture()
     {
@@ -42,7 +43,13 @@ public class BlurManagerScript : MonoBehaviour {
         {
             print("not null");
             Texture2D texture = Blur(texture2D, 10);
-            panel.GetComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0, 0));
+            if (blurredSprite != null)
+            {
+                Destroy(blurredSprite.texture);
+                Destroy(blurredSprite);
+            }
+            blurredSprite = Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0, 0));
+            panel.GetComponent<Image>().sprite = blurredSprite;
             
         }
 		
@@ -50,6 +57,7 @@ public class BlurManagerScript : MonoBehaviour {
 
     void OnPostRender()
     {
+        Destroy(texture2D);
         texture2D = new Texture2D(Screen.width, Screen.height);
         texture2D.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         texture2D.Apply();

@@ -1189,9 +1189,8 @@ public class ButtonManager : MonoBehaviour
 
                 this.ReorganaizeGreen();
 
-                // If a king capture started no new move animation, the turn passes back to this
-                // side.
-                if (!isAnimation)
+                // Unless a king capture started its animation, the turn passes back to this side.
+                if (!isAnimationKing)
                 {
                     SetMyTurn();
                 }

@@ -171,7 +171,7 @@ public class GameInfoScript : MonoBehaviour {
                 else if ("10".Equals(LoginInfo.lev))
                     level.text = "Lev 10 Ostrich";
                 else if ("11".Equals(LoginInfo.lev))
-                    level.text = "Lev 11 Words";
+                    level.text = "Lev 11 Horse";
                 else if ("12".Equals(LoginInfo.lev))
                     level.text = "Lev 12 Cheetah";
                 else if ("13".Equals(LoginInfo.lev))

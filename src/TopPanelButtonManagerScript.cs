@@ -279,6 +279,7 @@ public class TopPanelButtonManagerScript : MonoBehaviour
         string url = serverip + "selectNickNameAva.do";
         WWWForm form = new WWWForm();
 
+        nickname = nickNameInputField.text;
         form.AddField ("nickname", nickNameInputField.text);
 
         WWW www = new WWW (url, form);
@@ -343,7 +344,8 @@ public class TopPanelButtonManagerScript : MonoBehaviour
 
                 string result = jsonResult["result"].ToString();
                 
-                if (result == "s")
+                // A reply for a nickname edited since the check leaves it unchecked.
+                if (result == "s" && nickname == nickNameInputField.text)
                 {
                     if (Application.systemLanguage == SystemLanguage.Korean)
                     {

@@ -110,6 +110,11 @@ public class BoardTests
         Assert.False(Play.Shown("quitPopup"));
         Play.Run("call BlurManagerScript.Pause");
         Assert.NotNull(Play.Get<BlurManagerScript>().panel.GetComponent<Image>().sprite);
+        // Each frame's screen copy replaces the last one, which is destroyed.
+        System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        object copy = typeof(BlurManagerScript).GetField("texture2D", hidden).GetValue(Play.Get<BlurManagerScript>());
+        Play.Run("wait 0.1");
+        Assert.True((bool)typeof(Object).GetField("destroyed", hidden).GetValue(copy));
         Play.Run("click YouJa1", "click col22", "wait 1", "call ButtonManager.RestartGame");
         Assert.Equal("col32", Cell("YouJa1"));
         Play.Run("call ButtonManager.BackToMainMenu");

@@ -118,7 +118,7 @@ namespace UnityEngine
     }
 
     /// <summary>A pixel array; the stand-in screen that ReadPixels copies is blank.</summary>
-    public class Texture2D
+    public class Texture2D : Object
     {
         Color[] pixels;
         public int width { get; }
@@ -134,9 +134,10 @@ namespace UnityEngine
         public void Apply() { }
     }
 
-    public class Sprite
+    public class Sprite : Object
     {
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
+        public Texture2D texture { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
     }
 
     public enum RPCMode { Server, Others, All }
