@@ -124,16 +124,16 @@ public class ButtonManager : MonoBehaviour
         // 40 frames a second; the move and king animations use FixedUpdate steps, not frame rate.
         Application.targetFrameRate = 40;
 
-        // mode keeps the scene's starting value; MODE 0 is then changed to 2 for other readers,
-        // but mode stays 0.
+        // mode keeps the scene's starting value; MODE DEFAULT is then changed to MULTI for other
+        // readers, but mode stays DEFAULT.
         mode = ApplicationModel.MODE;
 
-        if (ApplicationModel.MODE == 0)
+        if (ApplicationModel.MODE == ApplicationModel.DEFAULT)
         {
-            ApplicationModel.MODE = 2;
+            ApplicationModel.MODE = ApplicationModel.MULTI;
         }
 
-        if (ApplicationModel.MODE == 3)
+        if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
         {
             // Online play: the client thread is given this manager so its messages can act on the
             // board.
@@ -461,7 +461,7 @@ public class ButtonManager : MonoBehaviour
                     {
                         if (t1.name == "YouKing")
                         {
-                            if (ApplicationModel.MODE == 3)
+                            if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
                             {
                                 SetGameOverBool(true, myTurn.GetComponentInChildren<Text>().text);
                                 SetGameOver();
@@ -490,7 +490,7 @@ public class ButtonManager : MonoBehaviour
                     {
                         if (t1.name == "OtherKing")
                         {
-                            if (ApplicationModel.MODE == 3)
+                            if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
                             {
                                 SetGameOverBool(false, otherTurn.GetComponentInChildren<Text>().text);
                                 SetGameOver();
@@ -514,7 +514,7 @@ public class ButtonManager : MonoBehaviour
 
     public void SendMyId()
     {
-        if (ApplicationModel.MODE == 3)
+        if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
             SocketManagerScript.jangGiClientThread.sendMessage("MID|" + LoginInfo.gcId);
     }
 
@@ -532,7 +532,7 @@ public class ButtonManager : MonoBehaviour
         timefloat = 30;
         checkGameOver(false);
         // Against the computer its move is computed and played as soon as its turn starts.
-        if (mode == 1)
+        if (mode == ApplicationModel.SINGLE)
         {
             MoveInfo moveInfo = AI.getNextMove();
             print("green unit move from[" + moveInfo.fromP.x + "][" + moveInfo.fromP.y + "] to[" + moveInfo.toP.x + "][" + moveInfo.toP.y + "]");
@@ -565,7 +565,7 @@ public class ButtonManager : MonoBehaviour
         othersColorTrans = new Color32(0, 255, 0, 127);
         defaultColor = new Color32(255, 255, 255, 255);
         lastMovedColor = new Color32(255, 0, 255, 125);
-        if (ApplicationModel.MODE == 3)
+        if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
         {
             if (ApplicationModel.MODE_1 == 2)
             {
@@ -584,7 +584,7 @@ public class ButtonManager : MonoBehaviour
         deltaMulti = 1;
         isGameOver = false;
         setColor();
-        if (mode != 3) //온라인이 아닐때
+        if (mode != ApplicationModel.MULTI_ONLINE) //온라인이 아닐때
         {
             PlayPopup();
             blurPanel.SetActive(true);
@@ -794,7 +794,7 @@ public class ButtonManager : MonoBehaviour
                 // Timeout while it is this side's turn means the other side wins, and the reverse.
                 if (isMyTurn)
                 {
-                    if (ApplicationModel.MODE == 3)
+                    if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
                     {
                         SetGameOverBool(false, otherTurn.GetComponentInChildren<Text>().text);
                     }
@@ -807,7 +807,7 @@ public class ButtonManager : MonoBehaviour
                 }
                 else
                 {
-                    if (ApplicationModel.MODE == 3)
+                    if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
                     {
                         SetGameOverBool(true, myTurn.GetComponentInChildren<Text>().text);
                     }
@@ -887,7 +887,7 @@ public class ButtonManager : MonoBehaviour
     {
         this.whoWin.text = whoWin + " WIN";
         isGameOver = true;
-        if (ApplicationModel.MODE == 3)
+        if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
         {
             if (isYouWin)
             {
@@ -908,7 +908,7 @@ public class ButtonManager : MonoBehaviour
     /// </summary>
     public void SetGameOver()
     {
-        if (ApplicationModel.MODE == 3)
+        if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
         {
             restartPanel.SetActive(false); //다시 하기 없음
         }
@@ -936,7 +936,7 @@ public class ButtonManager : MonoBehaviour
     public void BackToMainMenu()
     {
         PlayButtonClick();
-        if (ApplicationModel.MODE == 3)
+        if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
         {
             if (!isGameOver)
             {
@@ -982,7 +982,7 @@ public class ButtonManager : MonoBehaviour
     public void moveUnitForAI(int fromR, int fromC, int row, int col)
     {
         print("moveUnitForAI : " + isFromPrison);
-        if (ApplicationModel.MODE == 3)
+        if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
             SocketManagerScript.jangGiClientThread.sendMessage("MU|" + isFromPrison + "|" + curItem.name + "|" + fromR + "|" + fromC + "|" + row + "|" + col);
         if (AI != null)
             AI.MoveUnit(fromR, fromC, row, col, curItem.name);
@@ -1133,7 +1133,7 @@ public class ButtonManager : MonoBehaviour
 
                         if (t1.name.Contains("King"))
                         {
-                            if (ApplicationModel.MODE == 3)
+                            if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE)
                             {
                                 SetGameOverBool(false, otherTurn.GetComponentInChildren<Text>().text);
                             }

@@ -193,7 +193,7 @@ public class MouseUpManager : MonoBehaviour, IPointerClickHandler {
 						// king, reusing fromObj. It ends the game instead of moving the captured
 						// piece to the reserve.
 						if (ts [i].name.Contains ("King")) {
-							if (ApplicationModel.MODE == 3) {
+							if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE) {
 								buttonManager.SetGameOverBool (true,buttonManager.myTurn.GetComponentInChildren<Text>().text);
 							}else{
 								buttonManager.SetGameOverBool (true,"RED");
@@ -282,7 +282,7 @@ public class MouseUpManager : MonoBehaviour, IPointerClickHandler {
 					}
 					if (ts [i].tag == "RED_UNIT") {
 						if (ts [i].name.Contains ("King")) {
-							if (ApplicationModel.MODE == 3) {
+							if (ApplicationModel.MODE == ApplicationModel.MULTI_ONLINE) {
 								buttonManager.SetGameOverBool (false,buttonManager.otherTurn.GetComponentInChildren<Text>().text);
 							}else{
 								buttonManager.SetGameOverBool (false,"GREEN");
@@ -345,12 +345,12 @@ public class MouseUpManager : MonoBehaviour, IPointerClickHandler {
 	}
 
 	/// <summary>
-	/// When MODE is not 2, clicks are ignored on the opponent's turn. When MODE is 2, both sides
-	/// act on this device.
+	/// When MODE is not MULTI, clicks are ignored on the opponent's turn. When MODE is MULTI, both
+	/// sides act on this device.
 	/// </summary>
 	public void OnPointerClick(PointerEventData data) {
 		print("Application mode  : "+ApplicationModel.MODE);
-		if (ApplicationModel.MODE != 2) {
+		if (ApplicationModel.MODE != ApplicationModel.MULTI) {
 			if (!buttonManager.GetIsMyTurn ())
 				return;
 		}
@@ -395,7 +395,7 @@ public class MouseUpManager : MonoBehaviour, IPointerClickHandler {
 				}
 			} else {
 				if (!buttonManager.getReadyTogo ()) {
-					if (ApplicationModel.MODE != 2)
+					if (ApplicationModel.MODE != ApplicationModel.MULTI)
 						return;
 					buttonManager.setCurItem (transform.gameObject);
 					buttonManager.setCurPos (transform.parent.name);

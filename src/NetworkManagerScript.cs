@@ -229,7 +229,7 @@ public class NetworkManagerScript : MonoBehaviour {
         print("id " + LoginInfo.id);
         print("gcId " + LoginInfo.gcId);
         creatRoom(LoginInfo.nickname, LoginInfo.gcId, "1");
-        ApplicationModel.MODE = 3;
+        ApplicationModel.MODE = ApplicationModel.MULTI_ONLINE;
         ApplicationModel.MODE_1 = 1;
         blurPanel.SetActive(false);
         popUp.SetActive(false);
@@ -237,7 +237,7 @@ public class NetworkManagerScript : MonoBehaviour {
 
     public void joinRoomSub()
     {
-        ApplicationModel.MODE = 3;
+        ApplicationModel.MODE = ApplicationModel.MULTI_ONLINE;
         ApplicationModel.MODE_1 = 2;
         SceneManager.LoadScene(1);
     }

@@ -167,28 +167,28 @@ public class TopPanelButtonManagerScript : MonoBehaviour
 	public void MoveSingle12JangGi()
 	{
         PlayButtonClick();
-		ApplicationModel.MODE = 1;
+		ApplicationModel.MODE = ApplicationModel.SINGLE;
 		SceneManager.LoadScene(1);
 	}
 
 	public void MoveVS12JangGi()
 	{
         PlayButtonClick();
-		ApplicationModel.MODE = 2;
+		ApplicationModel.MODE = ApplicationModel.MULTI;
 		SceneManager.LoadScene(1);
 	}
 
 	public void MoveVSSamePicture()
 	{
         PlayButtonClick();
-		ApplicationModel.MODE = 2;
+		ApplicationModel.MODE = ApplicationModel.MULTI;
 		SceneManager.LoadScene(3);
 	}
 
 	public void MoveVSSameNumber()
 	{
         PlayButtonClick();
-		ApplicationModel.MODE = 2;
+		ApplicationModel.MODE = ApplicationModel.MULTI;
 		SceneManager.LoadScene(4);
 	}
 
