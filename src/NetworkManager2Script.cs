@@ -26,14 +26,14 @@ public class NetworkManager2Script : MonoBehaviour {
         WWWForm form = new WWWForm();
         if (LoginInfo.isFacebookLogin)
         {
-            form.AddField("sp", 0.ToString());
+            form.AddField("sp", TopPanelButtonManagerScript.FACEBOOK.ToString());
         }else if(LoginInfo.isGoogleLogin)
         {
-            form.AddField("sp", 1.ToString());
+            form.AddField("sp", TopPanelButtonManagerScript.GOOGLE.ToString());
         }
         form.AddField("id",LoginInfo.gcId);
         form.AddField("otherId",othersId);
-        form.AddField("game", "1");
+        form.AddField("game", JANG_GI);
         WWW www = new WWW(url, form);
         StartCoroutine(WaitForRequest(www, YOU_WIN));
     }
@@ -46,7 +46,7 @@ public class NetworkManager2Script : MonoBehaviour {
         WWWForm form = new WWWForm();
         form.AddField("id", LoginInfo.nickname);
         form.AddField("gcId", LoginInfo.gcId);
-        form.AddField("game", "1");         
+        form.AddField("game", JANG_GI);         
         WWW www = new WWW(url, form);
         StartCoroutine(WaitForRequest(www,REMOVE_SOCKET));
     }

@@ -74,7 +74,7 @@ public class NetworkManagerScript : MonoBehaviour {
 		form.AddField("game",game);
 		
 		WWW www = new WWW(url, form);
-		StartCoroutine(WaitForRequest(www,1));
+		StartCoroutine(WaitForRequest(www,CREATE_ROOM));
 	}
 
 
@@ -88,7 +88,7 @@ public class NetworkManagerScript : MonoBehaviour {
 		
 		
 		WWW www = new WWW(url, form);
-		StartCoroutine(WaitForRequest(www,0));
+		StartCoroutine(WaitForRequest(www,ROOM_LIST));
 	}
 
 
@@ -228,7 +228,7 @@ public class NetworkManagerScript : MonoBehaviour {
         PlayButtonClick();
         print("id " + LoginInfo.id);
         print("gcId " + LoginInfo.gcId);
-        creatRoom(LoginInfo.nickname, LoginInfo.gcId, "1");
+        creatRoom(LoginInfo.nickname, LoginInfo.gcId, JANG_GI);
         ApplicationModel.MODE = ApplicationModel.MULTI_ONLINE;
         ApplicationModel.MODE_1 = 1;
         blurPanel.SetActive(false);
