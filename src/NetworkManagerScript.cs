@@ -118,7 +118,7 @@ public class NetworkManagerScript : MonoBehaviour {
 				    for(int i=0;i<jsonResult["player1List"].Count;i++){
                         if (jsonResult["player2List"][i].ToString() != string.Empty)
                         {                            
-                            GameObject newItem = Instantiate(itemPrefabDisable, itemPrefabDisable.transform.position, itemPrefabDisable.transform.rotation) as GameObject; //create a prefab
+                            GameObject newItem = Instantiate(itemPrefabDisable, itemPrefabDisable.transform.position, itemPrefabDisable.transform.rotation); //create a prefab
                             Text t = newItem.GetComponentInChildren<Text>();
                             t.text = jsonResult["player1List"][i].ToString() +" VS "+ jsonResult["player2List"][i].ToString();
                             newItem.transform.SetParent(content.transform);
@@ -127,7 +127,7 @@ public class NetworkManagerScript : MonoBehaviour {
                         }
                         else
                         {
-                            GameObject newItem = Instantiate(itemPrefabEnable, itemPrefabEnable.transform.position, itemPrefabEnable.transform.rotation) as GameObject; //create a prefab
+                            GameObject newItem = Instantiate(itemPrefabEnable, itemPrefabEnable.transform.position, itemPrefabEnable.transform.rotation); //create a prefab
                             Text t = newItem.GetComponentInChildren<Text>();
                             t.text = jsonResult["player1List"][i].ToString() + " VS " + jsonResult["player2List"][i].ToString();
                             newItem.transform.SetParent(content.transform);

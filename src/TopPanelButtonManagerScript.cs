@@ -445,7 +445,7 @@ public class TopPanelButtonManagerScript : MonoBehaviour
 				var dataCount = jsonResult["rankList"].Count;
 
 				for(int i = 0; i < dataCount; i++){
-					GameObject newItem =  Instantiate(prefepsItem, prefepsItem.transform.position, prefepsItem.transform.rotation) as GameObject;
+					GameObject newItem =  Instantiate(prefepsItem, prefepsItem.transform.position, prefepsItem.transform.rotation);
 
                     Text[] list = newItem.transform.GetComponentsInChildren<Text> ();
 
