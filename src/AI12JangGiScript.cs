@@ -43,13 +43,12 @@ public class AI12JangGiScript : MonoBehaviour {
         unitList[0][1] = KING;
         unitList[0][2] = SANG;
 
-        // The literal 1 is the same value as JA, so this is the AI's forward piece.
-        unitList[1][1] = 1;
+        unitList[1][1] = JA;
 
         unitList[3][0] = -SANG;
         unitList[3][1] = -KING;
         unitList[3][2] = -JANG;
-        unitList[2][1] = -1;
+        unitList[2][1] = -JA;
     }
 	
 	// Update is called once per frame
@@ -90,14 +89,12 @@ public class AI12JangGiScript : MonoBehaviour {
     /// </summary>
     public MoveInfo getNextMove() {
         TreeNode<int> root = new TreeNode<int>(0);
-        int curl = totalValue;
         // Builds the whole game tree four plies deep under root: AI, human, AI, human.
         getMinMax(totalValue, 1, root, unitList);
         MoveInfo result= getNextPos(root);
         // Applies the chosen move to the real board so the next MoveUnit and search start from it.
         // totalValue is not changed here.
-        int gogoInt = unitList[result.fromP.x][result.fromP.y];
-        unitList[result.toP.x][result.toP.y] = gogoInt;
+        unitList[result.toP.x][result.toP.y] = unitList[result.fromP.x][result.fromP.y];
         unitList[result.fromP.x][result.fromP.y] = 0;
         return result;
     }
