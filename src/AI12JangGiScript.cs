@@ -173,8 +173,8 @@ public class AI12JangGiScript : MonoBehaviour {
 
     /// <summary>
     /// Depth is the ply number starting at 1. Odd plies move the AI's positive pieces through
-    /// checkUnit, and even plies move the human's negative pieces through checkUnit1. The search
-    /// stops before ply 5. list must be 4x3 and is never modified here.
+    /// checkUnit, and even plies move the human's negative pieces through checkHumanUnit. The
+    /// search stops before ply 5. list must be 4x3 and is never modified here.
     /// </summary>
     void getMinMax(int curlValue, int depth, TreeNode<int> parent,int[][] list) {
         if (depth == 5)
@@ -254,63 +254,63 @@ public class AI12JangGiScript : MonoBehaviour {
                     if (list[i][j] == -KING)
                     {
                         if (i + 1 < 4)
-                            checkUnit1(list, i, j, i + 1, j, curlValue, depth, parent, -KING);
+                            checkHumanUnit(list, i, j, i + 1, j, curlValue, depth, parent, -KING);
                         if (i - 1 >= 0)
-                            checkUnit1(list, i, j, i - 1, j, curlValue, depth, parent, -KING);
+                            checkHumanUnit(list, i, j, i - 1, j, curlValue, depth, parent, -KING);
                         if (j - 1 >= 0)
-                            checkUnit1(list, i, j, i, j - 1, curlValue, depth, parent, -KING);
+                            checkHumanUnit(list, i, j, i, j - 1, curlValue, depth, parent, -KING);
                         if (j + 1 < 3)
-                            checkUnit1(list, i, j, i, j + 1, curlValue, depth, parent, -KING);
+                            checkHumanUnit(list, i, j, i, j + 1, curlValue, depth, parent, -KING);
                         if (i + 1 < 4 && j - 1 >= 0)
-                            checkUnit1(list, i, j, i + 1, j - 1, curlValue, depth, parent, -KING);
+                            checkHumanUnit(list, i, j, i + 1, j - 1, curlValue, depth, parent, -KING);
                         if (i + 1 < 4 && j + 1 < 3)
-                            checkUnit1(list, i, j, i + 1, j + 1, curlValue, depth, parent, -KING);
+                            checkHumanUnit(list, i, j, i + 1, j + 1, curlValue, depth, parent, -KING);
                         if (i - 1 >= 0 && j - 1 >= 0)
-                            checkUnit1(list, i, j, i - 1, j - 1, curlValue, depth, parent, -KING);
+                            checkHumanUnit(list, i, j, i - 1, j - 1, curlValue, depth, parent, -KING);
                         if (i - 1 >= 0 && j + 1 < 3)
-                            checkUnit1(list, i, j, i - 1, j + 1, curlValue, depth, parent, -KING);
+                            checkHumanUnit(list, i, j, i - 1, j + 1, curlValue, depth, parent, -KING);
                     }else if (list[i][j] == -SANG)
                     {
                        
                         if (i + 1 < 4 && j - 1 >= 0)
-                            checkUnit1(list, i, j, i + 1, j - 1, curlValue, depth, parent, -SANG);
+                            checkHumanUnit(list, i, j, i + 1, j - 1, curlValue, depth, parent, -SANG);
                         if (i + 1 < 4 && j + 1 < 3)
-                            checkUnit1(list, i, j, i + 1, j + 1, curlValue, depth, parent, -SANG);
+                            checkHumanUnit(list, i, j, i + 1, j + 1, curlValue, depth, parent, -SANG);
                         if (i - 1 >= 0 && j - 1 >= 0)
-                            checkUnit1(list, i, j, i - 1, j - 1, curlValue, depth, parent, -SANG);
+                            checkHumanUnit(list, i, j, i - 1, j - 1, curlValue, depth, parent, -SANG);
                         if (i - 1 >= 0 && j + 1 < 3)
-                            checkUnit1(list, i, j, i - 1, j + 1, curlValue,  depth, parent, -SANG);
+                            checkHumanUnit(list, i, j, i - 1, j + 1, curlValue,  depth, parent, -SANG);
                     }
                     else if (list[i][j] == -JANG)
                     {
                         if (i + 1 < 4)
-                            checkUnit1(list, i, j, i + 1, j, curlValue, depth, parent, -JANG);
+                            checkHumanUnit(list, i, j, i + 1, j, curlValue, depth, parent, -JANG);
                         if (i - 1 >= 0)
-                            checkUnit1(list, i, j, i - 1, j, curlValue, depth, parent, -JANG);
+                            checkHumanUnit(list, i, j, i - 1, j, curlValue, depth, parent, -JANG);
                         if (j - 1 >= 0)
-                            checkUnit1(list, i, j, i, j - 1, curlValue, depth, parent, -JANG);
+                            checkHumanUnit(list, i, j, i, j - 1, curlValue, depth, parent, -JANG);
                         if (j + 1 < 3)
-                            checkUnit1(list, i, j, i, j + 1, curlValue, depth, parent, -JANG);
+                            checkHumanUnit(list, i, j, i, j + 1, curlValue, depth, parent, -JANG);
                     }else if (list[i][j] == -HU)
                     {
                         if (i + 1 < 4)
-                            checkUnit1(list, i, j, i + 1, j, curlValue, depth, parent, -HU);
+                            checkHumanUnit(list, i, j, i + 1, j, curlValue, depth, parent, -HU);
                         if (i - 1 >= 0)
-                            checkUnit1(list, i, j, i - 1, j, curlValue, depth, parent, -HU);
+                            checkHumanUnit(list, i, j, i - 1, j, curlValue, depth, parent, -HU);
                         if (j - 1 >= 0)
-                            checkUnit1(list, i, j, i, j - 1, curlValue, depth, parent, -HU);
+                            checkHumanUnit(list, i, j, i, j - 1, curlValue, depth, parent, -HU);
                         if (j + 1 < 3)
-                            checkUnit1(list, i, j, i, j + 1, curlValue, depth, parent, -HU);
+                            checkHumanUnit(list, i, j, i, j + 1, curlValue, depth, parent, -HU);
                         // The human's HU and JA move forward toward row 0, mirroring the AI rules
                         // above.
                         if (i - 1 >= 0 && j - 1 >= 0)
-                            checkUnit1(list, i, j, i - 1, j - 1, curlValue, depth, parent, -HU);
+                            checkHumanUnit(list, i, j, i - 1, j - 1, curlValue, depth, parent, -HU);
                         if (i - 1 >= 0 && j + 1 < 3)
-                            checkUnit1(list, i, j, i - 1, j + 1, curlValue, depth, parent, -HU);
+                            checkHumanUnit(list, i, j, i - 1, j + 1, curlValue, depth, parent, -HU);
                     }else if(list[i][j] == -JA)
                     {
                         if (i - 1 >= 0)
-                            checkUnit1(list, i, j, i - 1, j, curlValue, depth, parent, -JA);
+                            checkHumanUnit(list, i, j, i - 1, j, curlValue, depth, parent, -JA);
                     }
                 }
             }
@@ -382,7 +382,7 @@ public class AI12JangGiScript : MonoBehaviour {
     /// Human counterpart of checkUnit. Only empty cells or AI pieces are valid targets. Capturing
     /// an AI piece subtracts its value, so the human's KING capture drops the score by 100.
     /// </summary>
-    void checkUnit1(int[][] list, int fromI, int fromJ, int toI, int toJ, int curlValue, int depth, TreeNode<int> parent, int targetUnit)
+    void checkHumanUnit(int[][] list, int fromI, int fromJ, int toI, int toJ, int curlValue, int depth, TreeNode<int> parent, int targetUnit)
     {
         if (list[toI][toJ] > 0)
         {
