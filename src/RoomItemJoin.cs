@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 public class RoomItemJoin : MonoBehaviour {
-	private GameObject panel;
+	private GameObject socketManager;
 	private string roomId;
     public static bool isReady=false;
     // Use this for initialization
@@ -21,13 +21,13 @@ public class RoomItemJoin : MonoBehaviour {
 	}
 	
 
-	public void SetSocketManager(GameObject socketManger){
-		this.panel=socketManger;
+	public void SetSocketManager(GameObject socketManager){
+		this.socketManager=socketManager;
 	}
 
 	
 	public void joinRoom(){
-		panel.GetComponentInChildren<SocketManagerScript>().StartJangGiClientJoin(roomId);
+		socketManager.GetComponentInChildren<SocketManagerScript>().StartJangGiClientJoin(roomId);
     }
 
 
