@@ -108,8 +108,8 @@ public class SameNumberPannelTouchScript : MonoBehaviour, IPointerClickHandler {
 						isFlipedComplte = true;
 						target.transform.eulerAngles = new Vector3 (0, 180, 0);
 
-						// The flipped count rises only when a card finishes its turn face up. Line
-						// 106 waits until all three picks are fully shown.
+						// The flipped count rises only when a card finishes its turn face up. The
+						// branch below waits until all three picks are fully shown.
 						SameNumberGameManager.getInstance ().setFlipedCount (SameNumberGameManager.getInstance ().getFlipedCount () + 1);
 
 						print ("[" + SameNumberGameManager.getInstance ().GetSelectedCount () + "][" +
@@ -118,9 +118,7 @@ public class SameNumberPannelTouchScript : MonoBehaviour, IPointerClickHandler {
 					}
 				} else {
 					if (SameNumberGameManager.getInstance ().GetIsReadyToOrigin () == false) {
-						int tempFlipedCount = SameNumberGameManager.getInstance ().getFlipedCount ();
-
-						if (tempFlipedCount == 3) {
+						if (SameNumberGameManager.getInstance ().getFlipedCount () == 3) {
 							StartCoroutine (Wait (1));   
 						}
 					}
